@@ -132,30 +132,28 @@ public class CollectibleItem : MonoBehaviour
         
         // Détruire l'objet après un court délai pour laisser le son se jouer
         float destroyDelay = collectSound != null ? collectSound.clip.length : 0.5f;
-        // The coroutines started in ApplyEffect run on this object, so a temporary effect is only
-        // restored if effectDuration is shorter than this delay; after Destroy the restore step
-        // never runs.
         Destroy(gameObject, destroyDelay);
     }
 
     void ApplyEffect(FPSController player)
     {
+        // The effects run on the player, who outlives this item, so a temporary one is undone.
         switch (itemType)
         {
             case CollectibleType.SpeedBoost:
-                StartCoroutine(ApplySpeedBoost(player));
+                player.StartCoroutine(ApplySpeedBoost(player));
                 break;
                 
             case CollectibleType.JumpBoost:
-                StartCoroutine(ApplyJumpBoost(player));
+                player.StartCoroutine(ApplyJumpBoost(player));
                 break;
                 
             case CollectibleType.SpeedDebuff:
-                StartCoroutine(ApplySpeedDebuff(player));
+                player.StartCoroutine(ApplySpeedDebuff(player));
                 break;
                 
             case CollectibleType.GravityDebuff:
-                StartCoroutine(ApplyGravityDebuff(player));
+                player.StartCoroutine(ApplyGravityDebuff(player));
                 break;
                 
             // These two types apply no stat change and do not tell CollectibleManager, so no list

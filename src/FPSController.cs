@@ -199,9 +199,6 @@ public class FPSController : MonoBehaviour
             
             if (!((wallRunSide == 1 && rightWall) || (wallRunSide == -1 && leftWall)))
             {
-                // The contact time is set to now just before the test below, so the difference is
-                // zero and this branch never ends the run.
-                lastWallTouchTime = Time.time; // Mise à jour du temps de dernier contact
                 if (Time.time - lastWallTouchTime > coyoteWallTime)
                 {
                     EndWallRun(true);

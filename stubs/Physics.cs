@@ -125,9 +125,19 @@ namespace UnityEngine
                 normal = rotation * axis;
                 depth += extents[face] - Mathf.Abs(local[face]);
             }
-            transform.position += normal * depth;
             float floorCos = MathF.Cos(slopeLimit * Mathf.Deg2Rad);
-            collisionFlags |= normal.y >= floorCos ? CollisionFlags.Below : normal.y <= -floorCos ? CollisionFlags.Above : CollisionFlags.Sides;
+            if (normal.y >= floorCos)
+            {
+                // A floor or a walkable slope lifts the body straight up, so it does not creep
+                // downhill.
+                transform.position += Vector3.up * (depth / normal.y);
+                collisionFlags |= CollisionFlags.Below;
+            }
+            else
+            {
+                transform.position += normal * depth;
+                collisionFlags |= normal.y <= -floorCos ? CollisionFlags.Above : CollisionFlags.Sides;
+            }
         }
 
         /// <summary>
