@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public enum KeyCode { None, Space, A, C, D, P, R, S, W, Escape, LeftShift, LeftControl, Mouse0 }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Locked }
 
     public static class Cursor
     {

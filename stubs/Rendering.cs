@@ -80,7 +80,6 @@ namespace UnityEngine
         public Color endColor = Color.white;
 
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-        public Vector3 GetPosition(int index) { return positions[index]; }
     }
 
     public class ParticleSystem : Component

@@ -6,11 +6,12 @@ public class MovementTests : SceneTest
     [Fact]
     public void WalkAndRun()
     {
+        // Turned to face +X, where the floor is clear, W walks that way.
         Open("Level1");
-        Run("60 D");
+        Run("mouse:45,0", "60 W");
         Assert.InRange(Position.x, 4f, 6f);
         Assert.Equal(6f, Shown(0), 0.2f);
-        Run("60 D LeftShift");
+        Run("60 W LeftShift");
         Assert.Equal(12f, Shown(0), 0.2f);
         Assert.Contains("Au sol", Text("SpeedText"));
     }
