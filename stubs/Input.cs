@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, Space, A, C, D, P, R, S, W, Escape, LeftShift, LeftControl, Mouse0 }
+    public enum KeyCode { Space, A, C, D, P, R, S, W, Escape, LeftShift, LeftControl, Mouse0 }
 
     public enum CursorLockMode { None, Locked }
 
