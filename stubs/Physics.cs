@@ -75,7 +75,8 @@ namespace UnityEngine
         {
             collisionFlags = CollisionFlags.None;
             int steps = Mathf.Max(1, Mathf.CeilToInt(motion.magnitude / (radius * 0.5f)));
-            Collider[] solids = Physics.Colliders().Where(c => !c.isTrigger && c != this).ToArray();
+            Collider[] colliders = Physics.Colliders().Where(c => c != this).ToArray();
+            Collider[] solids = colliders.Where(c => !c.isTrigger).ToArray();
             for (int i = 0; i < steps; i++)
             {
                 transform.position += motion / steps;
@@ -87,7 +88,7 @@ namespace UnityEngine
                     }
                 }
             }
-            foreach (Collider trigger in Physics.Colliders().Where(c => c.isTrigger))
+            foreach (Collider trigger in colliders.Where(c => c.isTrigger))
             {
                 if (Distance(trigger, out _, out _) >= radius)
                 {
