@@ -69,6 +69,7 @@ public class FPSController : MonoBehaviour
     private bool isWallRunning;
     private int wallRunSide;
     private float wallRunTimer;
+    private bool wallRunExhausted;
     private float lastGroundedTime;
     private float lastWallTouchTime;
     private float lastWallJump;
@@ -144,13 +145,17 @@ public class FPSController : MonoBehaviour
         float now = Time.time;
         isGrounded = controller.isGrounded;
         if (isGrounded)
+        {
             lastGroundedTime = now;
+            wallRunExhausted = false;
+        }
 
         if (isWallRunning)
         {
             wallRunTimer += Time.deltaTime;
             if (wallRunTimer >= wallRunDuration)
             {
+                wallRunExhausted = true;
                 EndWallRun(true);
             }
         }
@@ -162,8 +167,9 @@ public class FPSController : MonoBehaviour
 
         // A wall run may only start in the air, within coyoteWallTime of touching a wall, and more
         // than canWallRideAfterJump after a wall jump, so a jump does not snap straight back onto
-        // the same wall.
-        if (!isGrounded && now - lastWallTouchTime < coyoteWallTime && now - lastWallJump > canWallRideAfterJump)
+        // the same wall. After a run that lasted wallRunDuration, none starts before landing or a
+        // wall jump.
+        if (!isGrounded && !wallRunExhausted && now - lastWallTouchTime < coyoteWallTime && now - lastWallJump > canWallRideAfterJump)
         {
             CheckForWallRun();
         }
@@ -272,6 +278,7 @@ public class FPSController : MonoBehaviour
             else if (hasWallCoyote)
             {
                 lastWallJump = Time.time;
+                wallRunExhausted = false;
                 JumpFromWall();
             }
         }
@@ -372,8 +379,9 @@ public class FPSController : MonoBehaviour
                 // faster than 0.1 along the current direction.
                 if (Input.GetKeyDown(KeyCode.C) || Input.GetKeyDown(KeyCode.LeftControl))
                 {
-                    Vector3 currentDirection = new Vector3(velocity.x, 0, velocity.z).normalized;
-                    if (currentDirection.magnitude > 0.1f)
+                    Vector3 horizontalVelocity = new Vector3(velocity.x, 0, velocity.z);
+                    Vector3 currentDirection = horizontalVelocity.normalized;
+                    if (horizontalVelocity.magnitude > 0.1f)
                     {
                         Vector3 slideBoostDirection = currentDirection * slideMomentumBoost;
                         velocity += slideBoostDirection;

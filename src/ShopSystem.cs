@@ -30,6 +30,7 @@ public class ShopSystem : MonoBehaviour
     private FPSController playerController;
     private int currency;
     private bool isShopOpen = false;
+    private Coroutine hideNotificationCoroutine;
 
     private void Start()
     {
@@ -217,9 +218,11 @@ public class ShopSystem : MonoBehaviour
         {
             notificationText.text = message;
             notificationText.gameObject.SetActive(true);
-            // Each call starts its own hide coroutine, which turns the text off
+            // A new message restarts the hide coroutine, which turns the text off
             // notificationDuration seconds later.
-            StartCoroutine(HideNotificationAfterDelay());
+            if (hideNotificationCoroutine != null)
+                StopCoroutine(hideNotificationCoroutine);
+            hideNotificationCoroutine = StartCoroutine(HideNotificationAfterDelay());
         }
     }
     

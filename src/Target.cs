@@ -34,6 +34,19 @@ public class Target : MonoBehaviour
             targetRenderer.material.color = targetColor;
         }
     }
+
+    private void Update()
+    {
+        // Une cible qui n'est pas touchée disparaît au bout de sa durée de vie
+        if (Time.time - spawnTime >= lifetime)
+        {
+            if (targetManager != null)
+            {
+                targetManager.TargetExpired(transform.position);
+            }
+            Destroy(gameObject);
+        }
+    }
     
     public void Hit()
     {
@@ -59,7 +72,7 @@ public class Target : MonoBehaviour
         // Informer le gestionnaire de cibles
         if (targetManager != null)
         {
-            targetManager.TargetHit(pointValue);
+            targetManager.TargetHit(pointValue, transform.position);
         }
         
         // Détruire la cible

@@ -209,10 +209,10 @@ public class TargetManager : MonoBehaviour
     }
     
     /// <summary>
-    /// Target.Hit calls this before destroying itself. Each call lowers the on-screen count and
-    /// counts one landed shot; fired shots come only from ShotFired.
+    /// Target.Hit calls this before destroying itself. Each call lowers the on-screen count, frees
+    /// the target's grid cell and counts one landed shot; fired shots come only from ShotFired.
     /// </summary>
-    public void TargetHit(int points)
+    public void TargetHit(int points, Vector3 position)
     {
         // Vérifier si on est dans un état valide pour traiter le score
         if (this == null || gameObject == null)
@@ -220,6 +220,7 @@ public class TargetManager : MonoBehaviour
             
         score += points;
         targetsOnScreen--;
+        ReleaseGridCell(position);
         shotsHit++;
         UpdateAllUITexts();
         
@@ -229,6 +230,33 @@ public class TargetManager : MonoBehaviour
         {
             // Très court délai avant de spawner une nouvelle cible
             spawnTimer = 0.1f;
+        }
+    }
+    
+    /// <summary>
+    /// Target.Update calls this when a target's lifetime ends before it is hit.
+    /// </summary>
+    public void TargetExpired(Vector3 position)
+    {
+        targetsOnScreen--;
+        ReleaseGridCell(position);
+    }
+    
+    private void ReleaseGridCell(Vector3 position)
+    {
+        if (gridOccupied == null)
+            return;
+        
+        for (int x = 0; x < gridOccupied.GetLength(0); x++)
+        {
+            for (int y = 0; y < gridOccupied.GetLength(1); y++)
+            {
+                for (int z = 0; z < gridOccupied.GetLength(2); z++)
+                {
+                    if (gridPositions[x, y, z] == position)
+                        gridOccupied[x, y, z] = false;
+                }
+            }
         }
     }
     

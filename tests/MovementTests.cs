@@ -80,6 +80,16 @@ public class MovementTests : SceneTest
     }
 
     [Fact]
+    public void WallRunEndsAfterItsDurationAndDoesNotRestartOnTheSameWall()
+    {
+        StartWallRun();
+        Player.wallRunDuration = 0.05f;
+        Run("10 W D LeftShift");
+        Assert.False(Player.IsWallRunning());
+        Assert.True(Position.z < 17 && Position.y > 100.01f);
+    }
+
+    [Fact]
     public void SteepRampPullsDownhill()
     {
         Open("Level1");

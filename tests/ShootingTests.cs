@@ -43,6 +43,11 @@ public class ShootingTests : SceneTest
         }
         Assert.True(targets[0].pointValue > targets[2].pointValue);
 
+        // Targets left alone expire after their lifetime and new ones take their place.
+        Run("240");
+        Assert.All(targets, t => Assert.True(t == null));
+        Assert.NotEmpty(Targets());
+
         Run("3600");
         Assert.Empty(Targets());
         Assert.Equal("Temps: 0s", Text("TimeText"));
@@ -98,16 +103,23 @@ public class ShootingTests : SceneTest
     }
 
     [Fact]
-    public void FullGridFallsBackToRandomPositions()
+    public void FullGridFallsBackToRandomPositionsUntilAHitFreesACell()
     {
         Open("Level1");
         TargetManager manager = Object.FindFirstObjectByType<TargetManager>();
         manager.maxTargets = 12;
-        Run("600");
+        manager.minSpawnInterval = manager.maxSpawnInterval = 0.02f;
+        Run("60");
         Vector3[] positions = Targets().Select(t => t.transform.position).ToArray();
         Assert.Equal(12, positions.Length);
         Vector3[] offGrid = positions.Where(p => p.z != 9f).ToArray();
         Assert.Equal(3, offGrid.Length);
         Assert.All(offGrid, p => Assert.True(p.y >= 102f && (p - manager.transform.position).magnitude <= 15f));
+
+        Target onGrid = Targets().First(t => t.transform.position.z == 9f);
+        ShootAt(onGrid.transform.position, Player.transform, Player.GetComponentInChildren<Camera>().transform, 2f);
+        Run("10");
+        Assert.Equal("Cibles touchées: 1", Text("TargetsHitText"));
+        Assert.Equal(9, Targets().Count(t => t.transform.position.z == 9f));
     }
 }
