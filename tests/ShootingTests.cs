@@ -6,9 +6,10 @@ public class ShootingTests : SceneTest
 {
     static Target[] Targets() { return Object.FindObjectsByType<Target>(FindObjectsSortMode.None); }
 
-    static int ShootFirstTarget()
+    static int ShootFirstTarget() { return Shoot(Targets()[0]); }
+
+    static int Shoot(Target target)
     {
-        Target target = Targets()[0];
         ShootAt(target.transform.position, Player.transform, Player.GetComponentInChildren<Camera>().transform, 2f);
         return target.pointValue;
     }
@@ -116,8 +117,7 @@ public class ShootingTests : SceneTest
         Assert.Equal(3, offGrid.Length);
         Assert.All(offGrid, p => Assert.True(p.y >= 102f && (p - manager.transform.position).magnitude <= 15f));
 
-        Target onGrid = Targets().First(t => t.transform.position.z == 9f);
-        ShootAt(onGrid.transform.position, Player.transform, Player.GetComponentInChildren<Camera>().transform, 2f);
+        Shoot(Targets().First(t => t.transform.position.z == 9f));
         Run("10");
         Assert.Equal("Cibles touchées: 1", Text("TargetsHitText"));
         Assert.Equal(9, Targets().Count(t => t.transform.position.z == 9f));
