@@ -369,12 +369,12 @@ public class FPSController : MonoBehaviour
         bool crouchHeld = Input.GetKey(KeyCode.C) || Input.GetKey(KeyCode.LeftControl);
         // Camera local offset; it lowers by 0.5 while crouching on the ground and resets to the
         // origin every other frame.
-        Vector3 myposition = new Vector3(0, 0, 0);
+        Vector3 cameraOffset = Vector3.zero;
 
         if (isGrounded && crouchHeld)
         {
                 friction = slideFriction;
-                myposition = new Vector3(0, -0.5f, 0);
+                cameraOffset = new Vector3(0, -0.5f, 0);
                 // The boost is only on the press frame, and only when already moving horizontally
                 // faster than 0.1 along the current direction.
                 if (Input.GetKeyDown(KeyCode.C) || Input.GetKeyDown(KeyCode.LeftControl))
@@ -389,7 +389,7 @@ public class FPSController : MonoBehaviour
                     }
                 }
         }
-        playerCamera.transform.localPosition = myposition;
+        playerCamera.transform.localPosition = cameraOffset;
 
         if (isWallRunning)
         {
