@@ -79,7 +79,7 @@ public class FPSController : MonoBehaviour
 
     private float rotationX = 0;
     private float currentFOV;
-    private float currentrotation;
+    private float currentTilt;
     private float currentMoveSpeed;
     private float momentumFactor = 1f;
 
@@ -489,16 +489,16 @@ public class FPSController : MonoBehaviour
         {
             // The camera tilts toward the wall side by wallRunRotationEffect degrees while wall
             // running and eases back to level afterwards.
-            currentrotation = Mathf.Lerp(currentrotation, wallRunSide * wallRunRotationEffect, Time.deltaTime / rotationSmoothTime);
+            currentTilt = Mathf.Lerp(currentTilt, wallRunSide * wallRunRotationEffect, Time.deltaTime / rotationSmoothTime);
         }
         else
         {
-            currentrotation = Mathf.Lerp(currentrotation, 0 , Time.deltaTime / rotationSmoothTime);
+            currentTilt = Mathf.Lerp(currentTilt, 0 , Time.deltaTime / rotationSmoothTime);
         }
 
         rotationX += -Input.GetAxis("Mouse Y") * lookSensitivity;
         rotationX = Mathf.Clamp(rotationX, -lookXLimit, lookXLimit);
-        playerCamera.transform.localRotation = Quaternion.Euler(rotationX, 0, currentrotation);
+        playerCamera.transform.localRotation = Quaternion.Euler(rotationX, 0, currentTilt);
     }
 
     void UpdateFOV()
