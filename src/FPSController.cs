@@ -72,10 +72,10 @@ public class FPSController : MonoBehaviour
     private bool wallRunExhausted;
     private float lastGroundedTime;
     private float lastWallTouchTime;
-    private float lastWallJump;
+    private float lastWallJumpTime;
     private float coyoteGroundedTime = 0.15f;
     private float coyoteWallTime = 0.1f;
-    private float canWallRideAfterJump = 0.4f;
+    private float wallRunDelayAfterJump = 0.4f;
 
     private float rotationX = 0;
     private float currentFOV;
@@ -166,10 +166,10 @@ public class FPSController : MonoBehaviour
             lastWallTouchTime = now;
 
         // A wall run may only start in the air, within coyoteWallTime of touching a wall, and more
-        // than canWallRideAfterJump after a wall jump, so a jump does not snap straight back onto
+        // than wallRunDelayAfterJump after a wall jump, so a jump does not snap straight back onto
         // the same wall. After a run that lasted wallRunDuration, none starts before landing or a
         // wall jump.
-        if (!isGrounded && !wallRunExhausted && now - lastWallTouchTime < coyoteWallTime && now - lastWallJump > canWallRideAfterJump)
+        if (!isGrounded && !wallRunExhausted && now - lastWallTouchTime < coyoteWallTime && now - lastWallJumpTime > wallRunDelayAfterJump)
         {
             CheckForWallRun();
         }
@@ -277,7 +277,7 @@ public class FPSController : MonoBehaviour
             }
             else if (hasWallCoyote)
             {
-                lastWallJump = Time.time;
+                lastWallJumpTime = Time.time;
                 wallRunExhausted = false;
                 JumpFromWall();
             }
