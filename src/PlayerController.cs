@@ -155,6 +155,6 @@ public class PlayerController : MonoBehaviour
         playerCamera.localRotation = Quaternion.identity;
 
         // Reset body rotation too
-        transform.rotation = Quaternion.Euler(0, 0, 0);
+        transform.rotation = Quaternion.identity;
     }
 }
