@@ -54,8 +54,7 @@ public class DoorController : MonoBehaviour
         {
             if (currentRotation < maxRotationAngle)
             {
-                float rotationAmount = rotationSpeed * Time.deltaTime;
-                currentRotation += rotationAmount;
+                currentRotation += rotationSpeed * Time.deltaTime;
                 currentRotation = Mathf.Min(currentRotation, maxRotationAngle);
 
                 // Slerp fraction runs from 0 to 1 as currentRotation is clamped to
@@ -73,8 +72,7 @@ public class DoorController : MonoBehaviour
             {
                 // The count is read from the UI text by taking what follows the first colon, so
                 // the text must look like "label: number"; any other format never opens the door.
-                string text = targetHitUI.text;
-                string[] parts = text.Split(':');
+                string[] parts = targetHitUI.text.Split(':');
                 if (parts.Length > 1 && int.TryParse(parts[1].Trim(), out int currentHits))
                 {
                     if (showDebugInfo && currentHits != previousTargetsHit)

@@ -320,11 +320,10 @@ public class FPSController : MonoBehaviour
         velocity.y = wallJumpUpwardsForce;
 
         // Déterminer une direction latérale basée sur la direction actuelle du joueur et la normale du mur
-        Vector3 jumpDirection;
         // Camera yaw only; pitch is projected out so looking up or down does not change the push
         // direction.
         Vector3 moveDir = Vector3.ProjectOnPlane(playerCamera.transform.forward, Vector3.up);
-        jumpDirection = moveDir.normalized;
+        Vector3 jumpDirection = moveDir.normalized;
         // Ajouter un composant du wall normal pour "repousser" le joueur du mur
         if (lastWallNormal != Vector3.zero)
         {
@@ -383,8 +382,7 @@ public class FPSController : MonoBehaviour
                     Vector3 currentDirection = horizontalVelocity.normalized;
                     if (horizontalVelocity.magnitude > 0.1f)
                     {
-                        Vector3 slideBoostDirection = currentDirection * slideMomentumBoost;
-                        velocity += slideBoostDirection;
+                        velocity += currentDirection * slideMomentumBoost;
                         momentumFactor = 1.5f;
                     }
                 }

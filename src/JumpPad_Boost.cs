@@ -16,8 +16,7 @@ public class JumpPad_Boost : MonoBehaviour
         {
             // Added on top of the current velocity, so a falling player gets less lift than one
             // standing still.
-            Vector3 newVelocity = controller.GetVelocity() + jumpForce;
-            controller.SetVelocity(newVelocity); // setter
+            controller.SetVelocity(controller.GetVelocity() + jumpForce);
         }
     }
 }
